@@ -538,6 +538,8 @@ public class poslodavacPanelScript : MonoBehaviour
                 if(temp == "Uspesno")
                 {   
                     globalScript.instance.showOkMessage("System info","Podaci uspesno izmenjeni");
+                    PlayerPrefs.SetString("email", izmeniEmail.text);
+                    PlayerPrefs.SetString("lozinka", izmeniLozinku.text);
                    StartCoroutine(globalScript.instance.loadingTextAnimation());
                     SceneManager.LoadScene(1);
                 }

@@ -33,12 +33,6 @@ public class radSaSatnicamaScript : MonoBehaviour
         selektovaneSatnice.Clear();
         zaIsplatu.Clear();
         listaSvihSatnicaGO.Clear();
-        //provera da li je u pitanju poslodavac
-        if (globalScript.instance.korisnik.rola == "poslodavac")
-        {
-            //gasenje cele opcije za selektovanje satnica
-            this.gameObject.SetActive(false);
-        }
     }
     private void Start()
     {

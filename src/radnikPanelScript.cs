@@ -184,6 +184,8 @@ public class radnikPanelScript : MonoBehaviour
                 if (responseMessage == "Uspesno")
                 {
                     globalScript.instance.showOkMessage("System info", "Licni podaci uspesno izmenjeni");
+                    PlayerPrefs.SetString("email", inputEmail.text);
+                    PlayerPrefs.SetString("lozinka", inputLozinka.text);
                     SceneManager.LoadScene(1);
                 }
                 else
