@@ -120,10 +120,11 @@ public static class Sceni
         return satnica;
     }
 
-    //vraca kontejner za satnice
+    //objekat sa radSaSatnicamaScript i pored njega kontejner za satnice, koji se vraca
     static GameObject RadSaSatnicama(GameObject roditelj)
     {
-        Skripta<radSaSatnicamaScript>(roditelj, ("dugmeText", Tekst("dugme", roditelj)), ("checkedAllGo", Objekat("checkedAll", roditelj, false)));
+        GameObject go = Objekat("radSaSatnicama", roditelj);
+        Skripta<radSaSatnicamaScript>(go, ("dugmeText", Tekst("dugme", go)), ("checkedAllGo", Objekat("checkedAll", go, false)));
         return Objekat("satnicaKontejner", roditelj);
     }
 
