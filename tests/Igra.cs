@@ -89,6 +89,14 @@ public abstract class Igra
         return go.GetComponent<TMP_InputField>()?.text ?? go.GetComponent<TextMeshProUGUI>().text;
     }
 
+    protected static void UnesiVreme(string pocetakSati, string pocetakMinuti, string krajSati, string krajMinuti)
+    {
+        Upisi("pocetakSati", pocetakSati);
+        Upisi("pocetakMinuti", pocetakMinuti);
+        Upisi("krajSati", krajSati);
+        Upisi("krajMinuti", krajMinuti);
+    }
+
     protected static void Prijavi(string email, string lozinka)
     {
         Upisi("inputEmail", email);

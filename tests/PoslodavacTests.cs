@@ -29,14 +29,6 @@ public class PoslodavacTests : Igra
         Upisi("inputSatnica", "700");
     }
 
-    static void UnesiVreme(string pocetakSati, string pocetakMinuti, string krajSati, string krajMinuti)
-    {
-        Upisi("pocetakSati", pocetakSati);
-        Upisi("pocetakMinuti", pocetakMinuti);
-        Upisi("krajSati", krajSati);
-        Upisi("krajMinuti", krajMinuti);
-    }
-
     [Fact]
     public void ListaRadnika()
     {

@@ -69,10 +69,7 @@ public class RadnikTests : Igra
         NovaSatnica(mika, "Ceka radnika");
         PrijaviRadnika(firma, "mika");
         Klikni(Skripte<prihvatiIzmeniScript>().Single().izmeni);
-        Upisi("pocetakSati", pocetakSati);
-        Upisi("pocetakMinuti", pocetakMinuti);
-        Upisi("krajSati", krajSati);
-        Upisi("krajMinuti", krajMinuti);
+        UnesiVreme(pocetakSati, pocetakMinuti, krajSati, krajMinuti);
         Klikni(radnikPanelScript.instance.iss.imzeni);
         Assert.Equal(poruka, Poruka);
         Pokreni();

@@ -155,11 +155,7 @@ class Korisnik
 
 class Satnica
 {
-    public int id { get; set; }
-    public int radnik_id { get; set; }
-    public int korisnik_id_poslodavac { get; set; }
-    public string status { get; set; }
-    public string datum { get; set; }
-    public string sati_od_do { get; set; }
-    public float satnica { get; set; }
+    public int id, radnik_id, korisnik_id_poslodavac;
+    public string status, datum, sati_od_do;
+    public float satnica;
 }
