@@ -172,8 +172,8 @@ namespace UnityEngine
     // The loop that the host (example/, tests/) drives in place of the Unity player.
     public static class Player
     {
-        public const double frame = 0.1;
-        public static double time;
+        const double frame = 0.1;
+        internal static double time;
         public static string prefsFile = System.IO.Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
