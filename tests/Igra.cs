@@ -81,6 +81,7 @@ public abstract class Igra
     protected static string Polje(string polje) => GameObject.Find(polje).GetComponent<TMP_InputField>().text;
     protected static T[] Skripte<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
     protected static prikazSatnicaScript[] Satnice => Skripte<prikazSatnicaScript>();
+    protected static string[] Statusi => Satnice.Select(s => Tekst(s, "status")).ToArray();
 
     //tekst koji pokazuje dete reda sa tim imenom
     protected static string Tekst(Component red, string ime)
@@ -136,4 +137,12 @@ public abstract class Igra
     protected static void NovaSatnica(int radnik, string status, string satiOdDo = "08:00:00/16:00:00") =>
         Posalji("/poslodavac/upisiSatnicu", "idoviRadnika", radnik.ToString(), "satniceRadnika", "600", "korisnik_id_poslodavac", "1",
             "status", status, "datum", "2026-12-14", "sati_od_do", satiOdDo);
+
+    protected static void SatniceSvihStatusa(int radnik)
+    {
+        foreach (string status in new[] { "Ceka radnika", "Ceka poslodavca", "Upisano", "Isplaceno" })
+        {
+            NovaSatnica(radnik, status);
+        }
+    }
 }

@@ -16,7 +16,6 @@ public class PoslodavacTests : Igra
 
     static poslodavacPanelScript Panel => poslodavacPanelScript.instance;
     static RadnikScript Radnik(string ime) => Skripte<RadnikScript>().SingleOrDefault(r => Tekst(r, "ime") == ime);
-    static string[] Statusi => Satnice.Select(s => Tekst(s, "status")).ToArray();
 
     void PopuniFormu(string ime)
     {
@@ -144,10 +143,7 @@ public class PoslodavacTests : Igra
     [Fact]
     public void StatusiKojeVidiPoslodavac()
     {
-        foreach (string status in new[] { "Ceka radnika", "Ceka poslodavca", "Upisano", "Isplaceno" })
-        {
-            NovaSatnica(mika, status);
-        }
+        SatniceSvihStatusa(mika);
         Klikni(Radnik("mika").pregledaj);
         Assert.Equal(new[] { "Ceka radnika", "", "Upisano", "Isplaceno" }, Statusi);
         Assert.Equal(new[] { false, false, true, false }, Satnice.Select(s => s.selectBox.activeSelf));

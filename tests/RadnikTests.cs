@@ -12,8 +12,6 @@ public class RadnikTests : Igra
         mika = NoviRadnik(firma, "mika");
     }
 
-    static string[] Statusi => Satnice.Select(s => Tekst(s, "status")).ToArray();
-
     [Fact]
     public void PregledSopstvenihSatnica()
     {
@@ -27,10 +25,7 @@ public class RadnikTests : Igra
     [Fact]
     public void StatusiKojeVidiRadnik()
     {
-        foreach (string status in new[] { "Ceka radnika", "Ceka poslodavca", "Upisano", "Isplaceno" })
-        {
-            NovaSatnica(mika, status);
-        }
+        SatniceSvihStatusa(mika);
         PrijaviRadnika(firma, "mika");
         Assert.Equal(new[] { "", "Ceka poslodavca", "Upisano", "Isplaceno" }, Statusi);
         Assert.Equal(new[] { false, false, true, false }, Satnice.Select(s => s.selectBox.activeSelf));
