@@ -161,6 +161,7 @@ public class AdminPanelScript : MonoBehaviour
                     /*Nema registrovanih firmi u bazi*/
                     globalScript.instance.showOkMessage("System message", "Nema registrovanih korisnika");
                     globalScript.instance.stopLoadingTextAnimatio();
+                    globalScript.instance.korisnik.poslodavci.Clear();
                 }
                 else
                 {

@@ -574,6 +574,7 @@ public class poslodavacPanelScript : MonoBehaviour
                     {//ako nema nikoga u bazi
                         globalScript.instance.showOkMessage("System message","Nema registrovanih radnika");
                         globalScript.instance.stopLoadingTextAnimatio();
+                        globalScript.instance.korisnik.radnici.Clear();
                     }else{
                         //ovo imam bug i zato umecam na pocetak poljske zagrade 
                         temp = "{\"radnici\":"+temp+"}";
