@@ -78,11 +78,15 @@ public class AdminTests : Igra
     {
         string firma = NovaFirma();
         Pokreni();
+        foreach (ZaposleniScipt z in Skripte<ZaposleniScipt>().Where(z => z.ime_firme != firma))
+        {
+            Posalji("/admin/obrisiPoslodavca", "ime_firme", z.ime_firme);
+        }
         Klikni(Firma(firma).obrisi);
         Assert.Contains(firma, Pitanje);
         Odgovori(1);
-        Assert.Equal("Poslodavac uspesno obrisan", Poruka);
-        Assert.Null(Firma(firma));
+        Assert.Equal("Nema registrovanih korisnika", Poruka);
+        Assert.Empty(Skripte<ZaposleniScipt>());
     }
 
     [Fact]

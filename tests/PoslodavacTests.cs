@@ -81,6 +81,10 @@ public class PoslodavacTests : Igra
         Assert.Equal("Radnik uspesno obrisan", Poruka);
         Assert.Null(Radnik("mika"));
         Assert.NotNull(Radnik("zika"));
+        Klikni(Radnik("zika").obrisi);
+        Odgovori(1);
+        Assert.Equal("Nema registrovanih radnika", Poruka);
+        Assert.Empty(Skripte<RadnikScript>());
     }
 
     [Fact]
