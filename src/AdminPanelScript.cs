@@ -217,7 +217,6 @@ public class AdminPanelScript : MonoBehaviour
         {
             StartCoroutine(globalScript.instance.loadingTextAnimation());
             WWWForm form = new WWWForm();
-            ime_firme_staro = ime_firme;
             form.AddField("ime_firme", ime_firme);
 
             //Svi parametri se prosledjuju u Post
@@ -231,6 +230,7 @@ public class AdminPanelScript : MonoBehaviour
                 {
                     globalScript.instance.showOkMessage("System message", www.error);
                     globalScript.instance.stopLoadingTextAnimatio();
+                    yield break;
                 }
                 else
                 {
@@ -240,6 +240,7 @@ public class AdminPanelScript : MonoBehaviour
                     {
                         globalScript.instance.showOkMessage("System message", "Doslo je do greske,pokusajte kasnije ili se javite administratoru");
                         globalScript.instance.stopLoadingTextAnimatio();
+                        yield break;
                     }
                     else
                     {
@@ -254,6 +255,7 @@ public class AdminPanelScript : MonoBehaviour
                         inputLozinka.text = podaci.lozinka;
                         inputImeFirme.text = podaci.ime_firme;
                         inputMozeDaKoristi.text = podaci.moze_da_koristi;
+                        ime_firme_staro = ime_firme;
 
                         dugmeTekst.text = "Izmeni";
                         globalScript.instance.stopLoadingTextAnimatio();

@@ -5,6 +5,7 @@ public class LogOut : MonoBehaviour
     public void Logout()
     {
         PlayerPrefs.SetInt("LoggedIn", 0);
+        PlayerPrefs.SetString("lozinka", "");
         SceneManager.LoadScene("LogIn");
     }
 }

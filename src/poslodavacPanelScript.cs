@@ -183,7 +183,7 @@ public class poslodavacPanelScript : MonoBehaviour
                     inputEmail.interactable = false;
                     inputPrezime.text = globalScript.instance.korisnik.radnici[i].prezime;
                     inputPrezime.interactable = false;
-                    inputLozinka.text = globalScript.instance.korisnik.radnici[i].lozinka;
+                    inputLozinka.text = "********";
                     inputLozinka.interactable = false;
                     inputBrojTelefona.text = globalScript.instance.korisnik.radnici[i].broj_telefona;
                     inputBrojTelefona.interactable = false;

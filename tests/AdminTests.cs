@@ -74,6 +74,26 @@ public class AdminTests : Igra
     }
 
     [Fact]
+    public void NeuspesnoUcitavanjeFirmeNeMenjaDruguFirmu()
+    {
+        string firma = NovaFirma();
+        string obrisana = NovaFirma();
+        Pokreni();
+        Posalji("/admin/obrisiPoslodavca", "ime_firme", obrisana);
+        Klikni(Firma(obrisana).izmeni);
+        Assert.Equal("Doslo je do greske,pokusajte kasnije ili se javite administratoru", Poruka);
+        Assert.Null(UnityEngine.GameObject.Find("korisnikInformacije"));
+        Klikni(Firma(firma).izmeni);
+        Klikni(Firma(obrisana).izmeni);
+        Assert.Equal(firma, Polje("inputImeFirme"));
+        Upisi("inputIme", "Petar");
+        Klikni(AdminPanelScript.instance.dodajKorisnika);
+        Assert.Equal("Poslodavac uspesno izmenjen", Poruka);
+        Klikni(Firma(firma).izmeni);
+        Assert.Equal("Petar", Polje("inputIme"));
+    }
+
+    [Fact]
     public void BrisanjeFirme()
     {
         string firma = NovaFirma();

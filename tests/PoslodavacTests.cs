@@ -66,6 +66,7 @@ public class PoslodavacTests : Igra
     {
         Klikni(Radnik("mika").izmeni);
         Assert.Equal("600", Polje("inputSatnica"));
+        Assert.NotEqual("lmika" + firma, Polje("inputLozinka"));
         Upisi("inputSatnica", "650");
         Klikni(Panel.dodajRadnika);
         Assert.Equal("Radnik uspesno izmenjen", Poruka);

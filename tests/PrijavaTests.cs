@@ -79,5 +79,6 @@ public class PrijavaTests : Igra
         Pokreni();
         Assert.Equal("LogIn", Scena);
         Assert.Equal(adminEmail, Polje("inputEmail"));
+        Assert.Equal("", Polje("inputLozinka"));
     }
 }
