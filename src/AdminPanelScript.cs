@@ -132,6 +132,10 @@ public class AdminPanelScript : MonoBehaviour
                     /*Nova poslodavac je uspesno dodat,sad da svi podaci o firmama ponovo upisu u global i da se refleshuje AdminPanel*/
                     StartCoroutine(refleshData());
                 }
+                else
+                {
+                    globalScript.instance.showOkMessage("System info", vracenaPoruka);
+                }
             }
         }
 
@@ -206,6 +210,10 @@ public class AdminPanelScript : MonoBehaviour
                     globalScript.instance.showOkMessage("System info", "Poslodavac uspesno obrisan");
 
                     yield return StartCoroutine(refleshData());
+                }
+                else
+                {
+                    globalScript.instance.showOkMessage("System info", received_Message);
                 }
             }
         }
@@ -309,6 +317,10 @@ public class AdminPanelScript : MonoBehaviour
                     globalScript.instance.showOkMessage("System info", "Poslodavac uspesno izmenjen");
                     StartCoroutine(globalScript.instance.loadingTextAnimation());
                     StartCoroutine(refleshData());
+                }
+                else
+                {
+                    globalScript.instance.showOkMessage("System info", vracenaPoruka);
                 }
             }
         }

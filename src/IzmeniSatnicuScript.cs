@@ -77,12 +77,12 @@ public class IzmeniSatnicuScript : MonoBehaviour
         {
             krajMinuti.text = "00";
         }
-        if (int.Parse(pocetakSati.text) > 23 || int.Parse(krajSati.text) > 23)
+        if (int.Parse(pocetakSati.text) > 23 || int.Parse(krajSati.text) > 23 || int.Parse(pocetakSati.text) < 0 || int.Parse(krajSati.text) < 0)
         {
             globalScript.instance.showOkMessage("System info", "Sat moze da ima najvecu vrednst 23");
             return;
         }
-        if (int.Parse(pocetakMinuti.text) > 59 || int.Parse(krajMinuti.text) > 59)
+        if (int.Parse(pocetakMinuti.text) > 59 || int.Parse(krajMinuti.text) > 59 || int.Parse(pocetakMinuti.text) < 0 || int.Parse(krajMinuti.text) < 0)
         {
             globalScript.instance.showOkMessage("System info", "Minut moze da ima najvecu vrednst 59");
             return;
@@ -140,6 +140,10 @@ public class IzmeniSatnicuScript : MonoBehaviour
                     StartCoroutine(globalScript.instance.loadingTextAnimation());
 
                     SceneManager.LoadScene(1);
+                }
+                else
+                {
+                    globalScript.instance.showOkMessage("System info", vracenaPoruka);
                 }
             }
         }

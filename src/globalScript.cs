@@ -72,7 +72,7 @@ public class globalScript : MonoBehaviour
         this.loadingGO.SetActive(true);
         string[] text = {"Loading","Loading.","Loading..","Loading..."};
         int pointer = 0;
-        while(loadingText.gameObject.activeSelf){
+        while(loadingText.gameObject.activeInHierarchy){
             this.loadingText.text = text[pointer];
             pointer++;
             if(pointer>=text.Length){

@@ -375,12 +375,12 @@ public class poslodavacPanelScript : MonoBehaviour
             krajMinuti.text = "00";
         }
         //ovde cu uraditi formatranje sati i minuta
-        if(int.Parse(pocetakSati.text)>23 || int.Parse(krajSati.text)>23)
+        if(int.Parse(pocetakSati.text)>23 || int.Parse(krajSati.text)>23 || int.Parse(pocetakSati.text)<0 || int.Parse(krajSati.text)<0)
         {
             globalScript.instance.showOkMessage("System info","Sat moze da ima najvecu vrednst 23");
             return;
         }
-        if(int.Parse(pocetakMinuti.text)>59 || int.Parse(krajMinuti.text)>59)
+        if(int.Parse(pocetakMinuti.text)>59 || int.Parse(krajMinuti.text)>59 || int.Parse(pocetakMinuti.text)<0 || int.Parse(krajMinuti.text)<0)
         {
             globalScript.instance.showOkMessage("System info","Minut moze da ima najvecu vrednst 59");
             return;
@@ -503,6 +503,9 @@ public class poslodavacPanelScript : MonoBehaviour
                    StartCoroutine(globalScript.instance.loadingTextAnimation());
                     StartCoroutine(this.refleshData());
                 }
+                else{
+                    globalScript.instance.showOkMessage("System info",temp);
+                }
                 
             }
         }
@@ -542,6 +545,9 @@ public class poslodavacPanelScript : MonoBehaviour
                     PlayerPrefs.SetString("lozinka", izmeniLozinku.text);
                    StartCoroutine(globalScript.instance.loadingTextAnimation());
                     SceneManager.LoadScene(1);
+                }
+                else{
+                    globalScript.instance.showOkMessage("System info",temp);
                 }
                 
             }
@@ -620,6 +626,10 @@ public class poslodavacPanelScript : MonoBehaviour
                             globalScript.instance.showOkMessage("System info", "Radnik uspesno obrisan");
                         yield return StartCoroutine(this.refleshData());
                     }
+                    else
+                    {
+                        globalScript.instance.showOkMessage("System info", temp);
+                    }
                 
             }
             
@@ -680,6 +690,9 @@ public class poslodavacPanelScript : MonoBehaviour
                     globalScript.instance.showOkMessage("System info","Satnice uspesno upisane");
                     StartCoroutine(globalScript.instance.loadingTextAnimation());
                     StartCoroutine(this.refleshData());
+                }
+                else{
+                    globalScript.instance.showOkMessage("System info",temp);
                 }
             }
         } 
