@@ -113,7 +113,7 @@ public class AdminPanelScript : MonoBehaviour
         {
             www.timeout = 10;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {
@@ -149,7 +149,7 @@ public class AdminPanelScript : MonoBehaviour
         {
             www.timeout = 8;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {
@@ -192,7 +192,7 @@ public class AdminPanelScript : MonoBehaviour
         {
             www.timeout = 8;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {
@@ -232,7 +232,7 @@ public class AdminPanelScript : MonoBehaviour
             {
                 www.timeout = 10;
 
-                yield return (object)www.SendWebRequest();
+                yield return www.SendWebRequest();
 
                 if (www.isNetworkError || www.isHttpError)
                 {
@@ -300,7 +300,7 @@ public class AdminPanelScript : MonoBehaviour
         {
             www.timeout = 10;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {

@@ -122,7 +122,7 @@ public class IzmeniSatnicuScript : MonoBehaviour
         {
             www.timeout = 10;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {

@@ -74,7 +74,7 @@ public class LogInScript : MonoBehaviour
         using (UnityWebRequest www = UnityWebRequest.Post("http://localhost:3333/prijava", form))
         {
             www.timeout = 8;
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {
@@ -135,7 +135,7 @@ public class LogInScript : MonoBehaviour
         {
             www.timeout = 8;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {
@@ -176,7 +176,7 @@ public class LogInScript : MonoBehaviour
 
             www.timeout = 8;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {
@@ -215,7 +215,7 @@ public class LogInScript : MonoBehaviour
 
             www.timeout = 8;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {

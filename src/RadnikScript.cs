@@ -104,7 +104,7 @@ public class RadnikScript : MonoBehaviour
 
             www.timeout = 8;
 
-            yield return (object)www.SendWebRequest();
+            yield return www.SendWebRequest();
 
             if (www.isNetworkError || www.isHttpError)
             {

@@ -55,7 +55,7 @@ public class prikazSatnicaScript : MonoBehaviour
         //vraca razliku
         TimeSpan razlika = kraj - pocetak;
         //za isplatu izracunava satnicu korisnika i broj sati
-        zaIsplatu = (float)razlika.Hours * satnica + (float)razlika.Minutes / 60 * satnica;
+        zaIsplatu = razlika.Hours * satnica + (float)razlika.Minutes / 60 * satnica;
         isplata.text = $"{satnica}" + "/" + $"{zaIsplatu}";
         if (globalScript.instance.korisnik.rola == "poslodavac")
         {
