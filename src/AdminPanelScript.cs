@@ -72,16 +72,16 @@ public class AdminPanelScript : MonoBehaviour
             return;
         }
 
-        bool notValid = false;
+        bool emailValid = false;
         for (int i = 0; i < inputEmail.text.Length; i++)
         {
             if (inputEmail.text[i] == '@')
             {
-                notValid = true;
+                emailValid = true;
                 break;
             }
         }
-        if (!notValid)
+        if (!emailValid)
         {
             globalScript.instance.showOkMessage("System message", "Unesite ispravni email");
             return;

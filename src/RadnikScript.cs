@@ -128,8 +128,8 @@ public class RadnikScript : MonoBehaviour
 
                         if (r.id == id)
                         {
-                            Root vracenaPoruka = JsonUtility.FromJson<Root>(vrednost);
-                            globalScript.instance.korisnik.radnici[i].satnice = vracenaPoruka.satnice;
+                            Root root = JsonUtility.FromJson<Root>(vrednost);
+                            globalScript.instance.korisnik.radnici[i].satnice = root.satnice;
                             poslodavacPanelScript.instance.prikaziSatnie(i);
                             break;
                         }

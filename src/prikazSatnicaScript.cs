@@ -70,10 +70,10 @@ public class prikazSatnicaScript : MonoBehaviour
             {
                 selectBox.SetActive(false);
                 //pravi se novi go kako bi se prikazale opcije prihvati/odbaci
-                var TU = Instantiate(prhvatiOdbaciOpcije, statusText.gameObject.transform);
-                TU.transform.SetParent(statusText.transform);
+                var opcije = Instantiate(prhvatiOdbaciOpcije, statusText.gameObject.transform);
+                opcije.transform.SetParent(statusText.transform);
                 //id elementa se starsferuje sa radnik scene u prikaz satnice
-                TU.GetComponent<prihvatiIzmeniScript>().id = this.id;
+                opcije.GetComponent<prihvatiIzmeniScript>().id = this.id;
                 statusText.text = string.Empty;
             }
         }
@@ -89,9 +89,9 @@ public class prikazSatnicaScript : MonoBehaviour
             else if (status == "Ceka radnika")
             {
                 selectBox.SetActive(false);
-                var TU = Instantiate(prhvatiOdbaciOpcije, statusText.gameObject.transform);
-                TU.transform.SetParent(statusText.transform);
-                TU.GetComponent<prihvatiIzmeniScript>().id = this.id;
+                var opcije = Instantiate(prhvatiOdbaciOpcije, statusText.gameObject.transform);
+                opcije.transform.SetParent(statusText.transform);
+                opcije.GetComponent<prihvatiIzmeniScript>().id = this.id;
                 statusText.text = string.Empty;
             }
         }
